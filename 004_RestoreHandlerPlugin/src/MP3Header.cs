@@ -1,0 +1,168 @@
+namespace RestoreHandlerPlugin
+{
+    using System;
+    using System.IO;
+    using System.Text;
+
+    /// <summary>
+    /// Reads and writes the 128-byte ID3v1 block at the end of an MP3 file.
+    /// </summary>
+    public class MP3Header
+    {
+        public MP3Header()
+        {
+        }
+
+        public static void ReadHeader(string Path, ref MP3 Header)
+        {
+            FileStream stream = new FileStream(Path, FileMode.Open);
+            byte[] buffer = new byte[0x80];
+            // Throws if the file is shorter than 128 bytes.
+            stream.Seek(-128L, SeekOrigin.End);
+            stream.Read(buffer, 0, 0x80);
+            stream.Close();
+            byte[] destinationArray = new byte[3];
+            byte[] buffer3 = new byte[30];
+            byte[] buffer4 = new byte[30];
+            byte[] buffer5 = new byte[30];
+            byte[] buffer6 = new byte[4];
+            byte[] buffer7 = new byte[0x1c];
+            byte[] buffer8 = new byte[1];
+            byte[] buffer9 = new byte[1];
+            int index = 0;
+            while (index < 3)
+            {
+                destinationArray[index] = buffer[index];
+                index++;
+            }
+            index = 3;
+            // Fixed layout: "TAG" 0-2, title 3-32, artist 33-62, album 63-92, year 93-96, comment
+            // 97-124, then bytes 125, 126 and 127.
+            while (index < 0x21)
+            {
+                buffer3[index - 3] = buffer[index];
+                index++;
+            }
+            index = 0x21;
+            while (index < 0x3f)
+            {
+                buffer4[index - 0x21] = buffer[index];
+                index++;
+            }
+            index = 0x3f;
+            while (index < 0x5d)
+            {
+                buffer5[index - 0x3f] = buffer[index];
+                index++;
+            }
+            index = 0x5d;
+            while (index < 0x61)
+            {
+                buffer6[index - 0x5d] = buffer[index];
+                index++;
+            }
+            index = 0x61;
+            while (index < 0x7d)
+            {
+                buffer7[index - 0x61] = buffer[index];
+                index++;
+            }
+            index = 0x7d;
+            while (index < 0x7e)
+            {
+                buffer8[index - 0x7d] = buffer[index];
+                index++;
+            }
+            index = 0x7e;
+            while (index < 0x7f)
+            {
+                buffer9[index - 0x7e] = buffer[index];
+                index++;
+            }
+            Header.id3Title = byteToString(buffer3);
+            Header.id3Artist = byteToString(buffer4);
+            Header.id3Album = byteToString(buffer5);
+            Header.id3Year = byteToString(buffer6);
+            Header.id3Comment = byteToString(buffer7);
+            // Byte 126 is read as the track number and byte 127 as the genre.
+            Header.id3TrackNumber = buffer[0x7e];
+            Header.id3Genre = buffer[0x7f];
+            Header.hasID3Tag = true;
+        }
+
+        public static void WriteHeader(string path, MP3 header)
+        {
+            byte[] tagByteArray = new byte[0x80];
+            // These length caps count characters, while CopyInfo limits bytes. A 30-character
+            // Chinese title takes 60 GB2312 bytes and is cut to 30 bytes.
+            if ((header.id3Title != null) && (header.id3Title.Length > 30))
+            {
+                header.id3Title = header.id3Title.Substring(0, 30);
+            }
+            if ((header.id3Artist != null) && (header.id3Artist.Length > 30))
+            {
+                header.id3Artist = header.id3Artist.Substring(0, 30);
+            }
+            if ((header.id3Album != null) && (header.id3Album.Length > 30))
+            {
+                header.id3Album = header.id3Album.Substring(0, 30);
+            }
+            if ((header.id3Year != null) && (header.id3Year.Length > 4))
+            {
+                header.id3Year = header.id3Year.Substring(0, 4);
+            }
+            if ((header.id3Comment != null) && (header.id3Comment.Length > 0x1c))
+            {
+                header.id3Comment = header.id3Comment.Substring(0, 0x1c);
+            }
+            for (int i = 0; i < tagByteArray.Length; i++)
+            {
+                tagByteArray[i] = 0;
+            }
+            // GB2312 is used both for writing and for byteToString, so tags round-trip through
+            // this class.
+            Encoding instEncoding = Encoding.GetEncoding("GB2312");
+            byte[] bytes = instEncoding.GetBytes("TAG");
+            Array.Copy(bytes, 0, tagByteArray, 0, bytes.Length);
+            CopyInfo(tagByteArray, header.id3Title, instEncoding, 3, 30);
+            CopyInfo(tagByteArray, header.id3Artist, instEncoding, 0x21, 30);
+            CopyInfo(tagByteArray, header.id3Album, instEncoding, 0x3f, 30);
+            CopyInfo(tagByteArray, header.id3Year, instEncoding, 0x5d, 4);
+            CopyInfo(tagByteArray, header.id3Comment, instEncoding, 0x61, 0x1c);
+            tagByteArray[0x7e] = header.id3TrackNumber;
+            tagByteArray[0x7f] = header.id3Genre;
+            FileStream stream = new FileStream(path, FileMode.Open);
+            // With hasID3Tag set, the last 128 bytes are overwritten in place; without it, the tag
+            // is appended.
+            if (header.hasID3Tag)
+            {
+                stream.Seek(-128L, SeekOrigin.End);
+            }
+            else
+            {
+                stream.Seek(0L, SeekOrigin.End);
+            }
+            stream.Write(tagByteArray, 0, 0x80);
+            stream.Close();
+        }
+
+        private static void CopyInfo(byte[] tagByteArray, string info, Encoding instEncoding, int index, int length)
+        {
+            if (info != null)
+            {
+                byte[] bytes = instEncoding.GetBytes(info);
+                // Truncating on a byte limit can split a two-byte character. Unused bytes stay
+                // zero, and readers treat zero as the end of the text.
+                Array.Copy(bytes, 0, tagByteArray, index, Math.Min(bytes.Length, length));
+            }
+        }
+
+        private static string byteToString(byte[] b)
+        {
+            Encoding encoding = Encoding.GetEncoding("GB2312");
+            string s = encoding.GetString(b);
+            // Text is cut at the first NUL byte; a field with no NUL keeps all of its bytes.
+            return s.Substring(0, (s.IndexOf('\0') < 0) ? s.Length : s.IndexOf('\0'));
+        }
+    }
+}
