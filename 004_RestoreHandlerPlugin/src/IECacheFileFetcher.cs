@@ -27,7 +27,10 @@ namespace RestoreHandlerPlugin
         [DllImport("Kernel32", EntryPoint = "GetShortPathName", CharSet = CharSet.Auto)]
         private static extern int GetShortPathName(string path, StringBuilder shortPath, int shortPathLength);
 
-        private string _cachePath = Environment.GetFolderPath(Environment.SpecialFolder.InternetCache);
+        // Where the system names no Internet cache folder, as Mono on Linux, INTERNET_CACHE names it.
+        private string _cachePath = Environment.GetFolderPath(Environment.SpecialFolder.InternetCache).Length > 0
+            ? Environment.GetFolderPath(Environment.SpecialFolder.InternetCache)
+            : Environment.GetEnvironmentVariable("INTERNET_CACHE");
 
         public FileInfo GetFile(Song song)
         {

@@ -1,5 +1,5 @@
-using Slippor.Douban.Radio.Assist;
-using Slippor.Douban.Radio.Filter;
+using Garbetix.Douban.Radio.Assist;
+using Garbetix.Douban.Radio.Filter;
 
 namespace FavFilterPlugin
 {
@@ -11,7 +11,7 @@ namespace FavFilterPlugin
         {
             // Returning true means the song is filtered out, so every state other than Favorited,
             // including any unset state, drops the song.
-            if(song.FaveState != FavState.Favorited)
+            if(song.FaveState != FaveState.Favorited)
             {
                 return true;
             }

@@ -1,7 +1,7 @@
-using Slippor.Common.PluginFramework;
+using Garbetix.Common.PluginFramework;
 using System.ComponentModel;
-using Slippor.Douban.Radio.Assist;
-using Slippor.Douban.Radio.Filter;
+using Garbetix.Douban.Radio.Assist;
+using Garbetix.Douban.Radio.Filter;
 
 namespace FavFilterPlugin
 {
