@@ -15,7 +15,7 @@ namespace PluginTests
         readonly List<int> _commands = new List<int>();
         string _opened;
 
-        public void Execute(int command)
+        void IApplication.Execute(int command)
         {
             lock (_commands)
             {

@@ -11,7 +11,7 @@ namespace PluginTests
     public class HostTests
     {
         /// <summary>
-        /// Runs the host on the given plugin DLLs and commands and returns what it printed.
+        /// Runs the action and returns what it printed on the console.
         /// </summary>
         public static string Output(Action action)
         {
