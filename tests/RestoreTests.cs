@@ -54,6 +54,11 @@ namespace PluginTests
             Assert.Equal("周杰伦", tag.id3Artist);
             Assert.Equal("叶惠美", tag.id3Album);
             Assert.Equal("2003", tag.id3Year);
+            // The cached copy has no tag: nothing is read from it.
+            MP3 untagged = new MP3(_cache, "p42[1].mp3");
+            MP3Header.ReadHeader(Path.Combine(Path.Combine(_cache, "a"), "p42[1].mp3"), ref untagged);
+            Assert.False(untagged.hasID3Tag);
+            Assert.Null(untagged.id3Title);
             Assert.Equal(300, new FileInfo(Path.Combine(album, "叶惠美.jpg")).Length);
         }
 

@@ -17,10 +17,16 @@ namespace RestoreHandlerPlugin
         {
             FileStream stream = new FileStream(Path, FileMode.Open);
             byte[] buffer = new byte[0x80];
-            // Throws if the file is shorter than 128 bytes.
-            stream.Seek(-128L, SeekOrigin.End);
-            stream.Read(buffer, 0, 0x80);
-            stream.Close();
+            try
+            {
+                // Throws if the file is shorter than 128 bytes.
+                stream.Seek(-128L, SeekOrigin.End);
+                stream.Read(buffer, 0, 0x80);
+            }
+            finally
+            {
+                stream.Close();
+            }
             byte[] destinationArray = new byte[3];
             byte[] buffer3 = new byte[30];
             byte[] buffer4 = new byte[30];
@@ -34,6 +40,12 @@ namespace RestoreHandlerPlugin
             {
                 destinationArray[index] = buffer[index];
                 index++;
+            }
+            // A file that does not end in "TAG" has no ID3v1 block: its fields are left as they are.
+            if (Encoding.ASCII.GetString(destinationArray) != "TAG")
+            {
+                Header.hasID3Tag = false;
+                return;
             }
             index = 3;
             // Fixed layout: "TAG" 0-2, title 3-32, artist 33-62, album 63-92, year 93-96, comment
@@ -132,18 +144,24 @@ namespace RestoreHandlerPlugin
             tagByteArray[0x7e] = header.id3TrackNumber;
             tagByteArray[0x7f] = header.id3Genre;
             FileStream stream = new FileStream(path, FileMode.Open);
-            // With hasID3Tag set, the last 128 bytes are overwritten in place; without it, the tag
-            // is appended.
-            if (header.hasID3Tag)
+            try
             {
-                stream.Seek(-128L, SeekOrigin.End);
+                // With hasID3Tag set, the last 128 bytes are overwritten in place; without it, the
+                // tag is appended.
+                if (header.hasID3Tag)
+                {
+                    stream.Seek(-128L, SeekOrigin.End);
+                }
+                else
+                {
+                    stream.Seek(0L, SeekOrigin.End);
+                }
+                stream.Write(tagByteArray, 0, 0x80);
             }
-            else
+            finally
             {
-                stream.Seek(0L, SeekOrigin.End);
+                stream.Close();
             }
-            stream.Write(tagByteArray, 0, 0x80);
-            stream.Close();
         }
 
         private static void CopyInfo(byte[] tagByteArray, string info, Encoding instEncoding, int index, int length)
