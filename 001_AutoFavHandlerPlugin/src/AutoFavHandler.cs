@@ -32,7 +32,7 @@ namespace AutoFavHandlerPlugin
         /// </summary>
         public void AutoMakeFav(object state)
         {
-            _timer.Change(-1, -1);
+            _timer.Change(Timeout.Infinite, Timeout.Infinite);
             // Rechecks the stored song, so a song liked by hand during the wait is left alone and
             // Drop's default song is skipped.
             if (_currentSong.FaveState == FaveState.UnFaved && _plugin != null)
@@ -53,7 +53,7 @@ namespace AutoFavHandlerPlugin
         /// </summary>
         public void Hand(Song song)
         {
-            _timer.Change(-1, -1);
+            _timer.Change(Timeout.Infinite, Timeout.Infinite);
             if (song.FaveState == FaveState.UnFaved)
             {
                 _currentSong = song;
@@ -68,7 +68,7 @@ namespace AutoFavHandlerPlugin
         /// </summary>
         public void Drop(Song song)
         {
-            _timer.Change(-1, -1);
+            _timer.Change(Timeout.Infinite, Timeout.Infinite);
             _currentSong = Song.DefaultSong;
         }
 
