@@ -33,8 +33,6 @@ namespace RestoreHandlerPlugin
             byte[] buffer5 = new byte[30];
             byte[] buffer6 = new byte[4];
             byte[] buffer7 = new byte[0x1c];
-            byte[] buffer8 = new byte[1];
-            byte[] buffer9 = new byte[1];
             int index = 0;
             while (index < 3)
             {
@@ -77,18 +75,6 @@ namespace RestoreHandlerPlugin
             while (index < 0x7d)
             {
                 buffer7[index - 0x61] = buffer[index];
-                index++;
-            }
-            index = 0x7d;
-            while (index < 0x7e)
-            {
-                buffer8[index - 0x7d] = buffer[index];
-                index++;
-            }
-            index = 0x7e;
-            while (index < 0x7f)
-            {
-                buffer9[index - 0x7e] = buffer[index];
                 index++;
             }
             Header.id3Title = byteToString(buffer3);
