@@ -13,9 +13,9 @@ namespace RestoreHandlerPlugin
         {
         }
 
-        public static void ReadHeader(string Path, ref MP3 Header)
+        public static void ReadHeader(string path, ref MP3 header)
         {
-            FileStream stream = new FileStream(Path, FileMode.Open);
+            FileStream stream = new FileStream(path, FileMode.Open);
             byte[] buffer = new byte[0x80];
             try
             {
@@ -27,22 +27,22 @@ namespace RestoreHandlerPlugin
             {
                 stream.Close();
             }
-            byte[] destinationArray = new byte[3];
-            byte[] buffer3 = new byte[30];
-            byte[] buffer4 = new byte[30];
-            byte[] buffer5 = new byte[30];
-            byte[] buffer6 = new byte[4];
-            byte[] buffer7 = new byte[0x1c];
+            byte[] tagMarkBytes = new byte[3];
+            byte[] titleBytes = new byte[30];
+            byte[] artistBytes = new byte[30];
+            byte[] albumBytes = new byte[30];
+            byte[] yearBytes = new byte[4];
+            byte[] commentBytes = new byte[0x1c];
             int index = 0;
             while (index < 3)
             {
-                destinationArray[index] = buffer[index];
+                tagMarkBytes[index] = buffer[index];
                 index++;
             }
             // A file that does not end in "TAG" has no ID3v1 block: its fields are left as they are.
-            if (Encoding.ASCII.GetString(destinationArray) != "TAG")
+            if (Encoding.ASCII.GetString(tagMarkBytes) != "TAG")
             {
-                Header.hasID3Tag = false;
+                header.hasID3Tag = false;
                 return;
             }
             index = 3;
@@ -50,42 +50,42 @@ namespace RestoreHandlerPlugin
             // 97-124, then bytes 125, 126 and 127.
             while (index < 0x21)
             {
-                buffer3[index - 3] = buffer[index];
+                titleBytes[index - 3] = buffer[index];
                 index++;
             }
             index = 0x21;
             while (index < 0x3f)
             {
-                buffer4[index - 0x21] = buffer[index];
+                artistBytes[index - 0x21] = buffer[index];
                 index++;
             }
             index = 0x3f;
             while (index < 0x5d)
             {
-                buffer5[index - 0x3f] = buffer[index];
+                albumBytes[index - 0x3f] = buffer[index];
                 index++;
             }
             index = 0x5d;
             while (index < 0x61)
             {
-                buffer6[index - 0x5d] = buffer[index];
+                yearBytes[index - 0x5d] = buffer[index];
                 index++;
             }
             index = 0x61;
             while (index < 0x7d)
             {
-                buffer7[index - 0x61] = buffer[index];
+                commentBytes[index - 0x61] = buffer[index];
                 index++;
             }
-            Header.id3Title = byteToString(buffer3);
-            Header.id3Artist = byteToString(buffer4);
-            Header.id3Album = byteToString(buffer5);
-            Header.id3Year = byteToString(buffer6);
-            Header.id3Comment = byteToString(buffer7);
+            header.id3Title = byteToString(titleBytes);
+            header.id3Artist = byteToString(artistBytes);
+            header.id3Album = byteToString(albumBytes);
+            header.id3Year = byteToString(yearBytes);
+            header.id3Comment = byteToString(commentBytes);
             // Byte 126 is read as the track number and byte 127 as the genre.
-            Header.id3TrackNumber = buffer[0x7e];
-            Header.id3Genre = buffer[0x7f];
-            Header.hasID3Tag = true;
+            header.id3TrackNumber = buffer[0x7e];
+            header.id3Genre = buffer[0x7f];
+            header.hasID3Tag = true;
         }
 
         public static void WriteHeader(string path, MP3 header)
