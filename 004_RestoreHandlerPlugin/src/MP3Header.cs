@@ -16,12 +16,12 @@ namespace RestoreHandlerPlugin
         public static void ReadHeader(string path, ref MP3 header)
         {
             FileStream stream = new FileStream(path, FileMode.Open);
-            byte[] buffer = new byte[0x80];
+            byte[] buffer = new byte[128];
             try
             {
                 // Throws if the file is shorter than 128 bytes.
                 stream.Seek(-128L, SeekOrigin.End);
-                stream.Read(buffer, 0, 0x80);
+                stream.Read(buffer, 0, 128);
             }
             finally
             {
@@ -32,7 +32,7 @@ namespace RestoreHandlerPlugin
             byte[] artistBytes = new byte[30];
             byte[] albumBytes = new byte[30];
             byte[] yearBytes = new byte[4];
-            byte[] commentBytes = new byte[0x1c];
+            byte[] commentBytes = new byte[28];
             int index = 0;
             while (index < 3)
             {
@@ -48,33 +48,33 @@ namespace RestoreHandlerPlugin
             index = 3;
             // Fixed layout: "TAG" 0-2, title 3-32, artist 33-62, album 63-92, year 93-96, comment
             // 97-124, then bytes 125, 126 and 127.
-            while (index < 0x21)
+            while (index < 33)
             {
                 titleBytes[index - 3] = buffer[index];
                 index++;
             }
-            index = 0x21;
-            while (index < 0x3f)
+            index = 33;
+            while (index < 63)
             {
-                artistBytes[index - 0x21] = buffer[index];
+                artistBytes[index - 33] = buffer[index];
                 index++;
             }
-            index = 0x3f;
-            while (index < 0x5d)
+            index = 63;
+            while (index < 93)
             {
-                albumBytes[index - 0x3f] = buffer[index];
+                albumBytes[index - 63] = buffer[index];
                 index++;
             }
-            index = 0x5d;
-            while (index < 0x61)
+            index = 93;
+            while (index < 97)
             {
-                yearBytes[index - 0x5d] = buffer[index];
+                yearBytes[index - 93] = buffer[index];
                 index++;
             }
-            index = 0x61;
-            while (index < 0x7d)
+            index = 97;
+            while (index < 125)
             {
-                commentBytes[index - 0x61] = buffer[index];
+                commentBytes[index - 97] = buffer[index];
                 index++;
             }
             header.id3Title = byteToString(titleBytes);
@@ -83,14 +83,14 @@ namespace RestoreHandlerPlugin
             header.id3Year = byteToString(yearBytes);
             header.id3Comment = byteToString(commentBytes);
             // Byte 126 is read as the track number and byte 127 as the genre.
-            header.id3TrackNumber = buffer[0x7e];
-            header.id3Genre = buffer[0x7f];
+            header.id3TrackNumber = buffer[126];
+            header.id3Genre = buffer[127];
             header.hasID3Tag = true;
         }
 
         public static void WriteHeader(string path, MP3 header)
         {
-            byte[] tagByteArray = new byte[0x80];
+            byte[] tagByteArray = new byte[128];
             // These length caps count characters, while CopyInfo limits bytes. A 30-character
             // Chinese title takes 60 GB2312 bytes and is cut to 30 bytes.
             if ((header.id3Title != null) && (header.id3Title.Length > 30))
@@ -109,9 +109,9 @@ namespace RestoreHandlerPlugin
             {
                 header.id3Year = header.id3Year.Substring(0, 4);
             }
-            if ((header.id3Comment != null) && (header.id3Comment.Length > 0x1c))
+            if ((header.id3Comment != null) && (header.id3Comment.Length > 28))
             {
-                header.id3Comment = header.id3Comment.Substring(0, 0x1c);
+                header.id3Comment = header.id3Comment.Substring(0, 28);
             }
             for (int i = 0; i < tagByteArray.Length; i++)
             {
@@ -123,12 +123,12 @@ namespace RestoreHandlerPlugin
             byte[] bytes = instEncoding.GetBytes("TAG");
             Array.Copy(bytes, 0, tagByteArray, 0, bytes.Length);
             CopyInfo(tagByteArray, header.id3Title, instEncoding, 3, 30);
-            CopyInfo(tagByteArray, header.id3Artist, instEncoding, 0x21, 30);
-            CopyInfo(tagByteArray, header.id3Album, instEncoding, 0x3f, 30);
-            CopyInfo(tagByteArray, header.id3Year, instEncoding, 0x5d, 4);
-            CopyInfo(tagByteArray, header.id3Comment, instEncoding, 0x61, 0x1c);
-            tagByteArray[0x7e] = header.id3TrackNumber;
-            tagByteArray[0x7f] = header.id3Genre;
+            CopyInfo(tagByteArray, header.id3Artist, instEncoding, 33, 30);
+            CopyInfo(tagByteArray, header.id3Album, instEncoding, 63, 30);
+            CopyInfo(tagByteArray, header.id3Year, instEncoding, 93, 4);
+            CopyInfo(tagByteArray, header.id3Comment, instEncoding, 97, 28);
+            tagByteArray[126] = header.id3TrackNumber;
+            tagByteArray[127] = header.id3Genre;
             FileStream stream = new FileStream(path, FileMode.Open);
             try
             {
@@ -142,7 +142,7 @@ namespace RestoreHandlerPlugin
                 {
                     stream.Seek(0L, SeekOrigin.End);
                 }
-                stream.Write(tagByteArray, 0, 0x80);
+                stream.Write(tagByteArray, 0, 128);
             }
             finally
             {
