@@ -57,15 +57,15 @@ namespace RestoreHandlerPlugin
                 // found wins.
                 if (infos.Length > 1)
                 {
-                    FileInfo preInfo = null;
+                    FileInfo largestInfo = null;
                     foreach (var info in infos)
                     {
-                        if (preInfo == null || info.Length > preInfo.Length)
+                        if (largestInfo == null || info.Length > largestInfo.Length)
                         {
-                            preInfo = info;
+                            largestInfo = info;
                         }
                     }
-                    return preInfo;
+                    return largestInfo;
                 }
                 return infos[0];
             }
@@ -178,13 +178,13 @@ namespace RestoreHandlerPlugin
 
             if ((dirOptions & DirOptions.WithArtists) == DirOptions.WithArtists && album != null)
             {
-                string aName = BuildFileableName(album.ArtistString);
-                dir = dir.CreateSubdirectory(aName);
+                string artistName = BuildFileableName(album.ArtistString);
+                dir = dir.CreateSubdirectory(artistName);
 
                 if ((dirOptions & DirOptions.WithAlbum) == DirOptions.WithAlbum)
                 {
-                    string bName = BuildFileableName(album.Name);
-                    dir = dir.CreateSubdirectory(bName);
+                    string albumName = BuildFileableName(album.Name);
+                    dir = dir.CreateSubdirectory(albumName);
                 }
             }
             return dir;
