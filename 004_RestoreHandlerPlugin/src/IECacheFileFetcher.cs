@@ -93,7 +93,6 @@ namespace RestoreHandlerPlugin
                         }
 
                         DirectoryInfo dir = GetDir(path, dirOptions, song.Album);
-                        string source = info.FullName;
                         string fName = GetName(nameFormate, song);
                         string dest = Path.Combine(dir.FullName, string.Format("{0}.mp3", fName));
 
@@ -107,7 +106,7 @@ namespace RestoreHandlerPlugin
                                 return dest;
                             }
                         }
-                        File.Copy(source, dest, true);
+                        File.Copy(file, dest, true);
 
                         // The tag is written to the copy only, never to the cache file.
                         MP3Header.WriteHeader(dest, new MP3(song));
@@ -140,7 +139,6 @@ namespace RestoreHandlerPlugin
                     using (FileStream f = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         DirectoryInfo dir = GetDir(path, dirOptions, album);
-                        string source = info.FullName;
                         string fName = BuildFileableName(album.Name);
                         string dest = Path.Combine(dir.FullName, string.Format("{0}.jpg", fName));
 
@@ -153,7 +151,7 @@ namespace RestoreHandlerPlugin
                             }
                         }
 
-                        File.Copy(source, dest, true);
+                        File.Copy(file, dest, true);
 
                         return dest;
                     }
